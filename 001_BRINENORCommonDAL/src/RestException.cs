@@ -1,0 +1,33 @@
+using System;
+using System.Net;
+using System.Net.Http;
+
+namespace BRINENOR.Common.DAL
+{
+    /// <summary>
+    /// Carries the HTTP status together with a message.
+    /// </summary>
+    public class RestException : Exception
+    {
+        public RestException(HttpResponseMessage response)
+        {
+            if (response == null)
+                throw new ArgumentNullException(nameof(response));
+            Message = response.ReasonPhrase;
+            StatusCode = response.StatusCode;
+        }
+
+        public RestException(string response)
+        {
+            if (string.IsNullOrEmpty(response))
+                throw new ArgumentNullException(nameof(response));
+            Message = response;
+            // 306 marks a failure that did not come from an HTTP response; the enum name does not
+            // exist in the portable library.
+            StatusCode = ((HttpStatusCode)306); //HttpStatusCode.Unused does not exsist in the portable version..
+        }
+
+        public override string Message { get; }
+        public HttpStatusCode StatusCode { get; }
+    }
+}

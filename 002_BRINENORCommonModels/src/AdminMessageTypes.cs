@@ -1,0 +1,11 @@
+namespace BRINENOR.Common.Models
+{
+    public enum AdminMessageTypes
+    {
+        PhotoVideoOfChilderen,
+        InAppropriatePhotoVideo,
+        InAppropriateText,
+        InAppropriateMessage,
+        Other
+    }
+}

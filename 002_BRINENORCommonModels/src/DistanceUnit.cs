@@ -1,0 +1,14 @@
+namespace BRINENOR.Common.Models
+{
+    public enum DistanceUnit
+    {
+        /// <summary>
+        /// Metric
+        /// </summary>
+        Metric = 0,
+        /// <summary>
+        /// Imperial
+        /// </summary>
+        Imperial,
+    }
+}

@@ -1,0 +1,8 @@
+namespace BRINENOR.Common.Models
+{
+    public enum IAPType
+    {
+        Apple = 0,
+        Google,
+    }
+}

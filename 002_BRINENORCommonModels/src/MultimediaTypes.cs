@@ -1,0 +1,9 @@
+namespace BRINENOR.Common.Models
+{
+    public enum MultimediaTypes
+    {
+        Photo = 0,
+        Video,
+        Audio,
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRINENOR.Common.Models
+{
+    public enum NextPage
+    {
+        NotSpecified,
+        ChatPage,
+        AdminChatPage,
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Linq;
+
+using Android.Content.Res;
+using Android.Graphics;
+
+using Xamarin.Forms.Platform.Android;
+using Xamarin.Forms;
+
+using BRINENOR.App.Droid;
+using BRINENOR.App.Controls;
+using BRINENOR.App.Controls.Effects;
+using BRINENOR.App.Droid.Controls;
+
+[assembly: ResolutionGroupName("BRINENOR")]
+[assembly: ExportEffect(typeof(BRINENOR.App.Droid.Effects.RangeSliderEffect), nameof(RangeSliderEffect))]
+namespace BRINENOR.App.Droid.Effects
+{
+    /// <summary>
+    /// Gives the Android range slider a square thumb bitmap, sized from the shared effect's
+    /// ThumbSize.
+    /// </summary>
+    public class RangeSliderEffect : PlatformEffect
+    {
+        protected override void OnAttached()
+        {
+            try
+            {
+                if (Element.Effects.FirstOrDefault(e => e is BRINENOR.App.Controls.Effects.RangeSliderEffect) is BRINENOR.App.Controls.Effects.RangeSliderEffect effect)
+                {
+                    if (Control is Droid.Controls.RangeSliderControl rangeSlider)
+                    {
+                        // ThumbSize is in device-independent units. For example, 20 at density 2.0
+                        // gives 40 pixels, and the cast drops any fraction.
+                        var density = (int)(effect.ThumbSize * Control.Context.Resources.DisplayMetrics.Density);
+                        Bitmap b = BitmapFactory.DecodeResource(Control.Resources, 2130837662);
+                        b = Bitmap.CreateScaledBitmap(b, density, density, true);
+                        rangeSlider.ThumbImage = b;
+                        // The same bitmap serves all three states, so the thumb looks unchanged
+                        // when pressed or disabled.
+                        rangeSlider.ThumbPressedImage = b;
+                        rangeSlider.ThumbDisabledImage = b;
+                    }
+                }
+            }
+            catch(System.Exception ex)
+            {
+                // Failures are only logged, and the slider keeps its default thumbs.
+                System.Console.WriteLine("Cannot set property on attached control. Error: {0}", ex.Message);
+            }
+        }
+
+        protected override void OnDetached()
+        {
+        }
+    }
+}
