@@ -128,7 +128,7 @@ namespace BRINENOR.Common.DAL
         /// <summary>
         /// Unlike LoginAsync, this returns the token together with the profile.
         /// </summary>
-        Task<(AccessToken, MyUserProfile)> LoginSdAsync(string username, string password, GpsPosition position);
+        Task<(AccessToken accessToken, MyUserProfile userProfile)> LoginSdAsync(string username, string password, GpsPosition position);
 
         /// <summary>
         /// Identity is checked by name and birth date, and the caller supplies the mail text.
@@ -142,7 +142,7 @@ namespace BRINENOR.Common.DAL
         /// </summary>
         Task InitializeHintController(AccessToken token);
 
-        Task<bool> SetCurrentPositionAsync(Position position);
+        Task<bool> SetCurrentPositionAsync(GpsPosition position);
         /// <summary>
         /// Deletes by the same index that UploadProfileVideo uses.
         /// </summary>

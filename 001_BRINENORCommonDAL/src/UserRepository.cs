@@ -273,7 +273,7 @@ namespace BRINENOR.Common.DAL
                     Index = imageIndex, 
                     Link = tempFileRef.Link, 
                     Length = new TimeSpan(0, 1, 0),
-                    MultimediaType = MultimediaTypes.Image,
+                    MultimediaType = MultimediaTypes.Photo,
                     Thumbnail = null
                 }
             };
@@ -350,7 +350,7 @@ namespace BRINENOR.Common.DAL
             return response.IsSuccessStatusCode;
         }
 
-        public async Task<bool> SetCurrentPositionAsync(Position position)
+        public async Task<bool> SetCurrentPositionAsync(GpsPosition position)
         {
             var response = await HttpPostRequest(ServerAccess.SetCurrentPositionUrl, position, AccessToken);
             return response.IsSuccessStatusCode;

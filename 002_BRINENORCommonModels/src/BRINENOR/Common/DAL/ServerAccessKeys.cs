@@ -1,5 +1,3 @@
-using BRINENOR.Common.DAL.Kleenzone;
-
 namespace BRINENOR.Common.DAL
 {
     /// <summary>

@@ -1,0 +1,6 @@
+namespace BRINENOR.Common.DAL.Interfaces
+{
+    public interface ILoginRepositoryService
+    {
+    }
+}
