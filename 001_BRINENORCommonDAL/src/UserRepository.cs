@@ -264,7 +264,7 @@ namespace BRINENOR.Common.DAL
         public async Task UploadProfilePicture(Rectangle cropRect, int imageIndex, Stream data, ProgressInfo progressInfo = null)
         {
             var tempFileRef = await HttpGetRequest<MultimediaItem>(ServerAccess.GetTempMediaBlobUrlUrl, AccessToken);
-            await PutBlobAsync(tempFileRef.Link, data);
+            await PutBlobAsync(tempFileRef.Link, data, progressInfo);
             var toCrop = new List<MultimediaItem>
             {
                 new MultimediaItem
