@@ -15,6 +15,7 @@ using FFImageLoading.Forms.Droid;
 using CarouselView.FormsPlugin.Android;
 using BRINENOR.App.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BRINENOR.App.Droid.AndroidNetworkErrorClassifier))]
 namespace BRINENOR.App.Droid
 {
     /// <summary>
@@ -163,6 +164,8 @@ namespace BRINENOR.App.Droid
 
         void UnhandledException(Exception e)
         {
+            if (e != null)
+                App.CurrentApp?.Logger.Log(BRINENOR.Common.Logger.LogLevel.Error, e);
         }
     }
 

@@ -9,8 +9,91 @@ namespace BRINENOR.App.Droid
 	public partial class Resource
 	{
 		
+		public partial class Drawable
+		{
+			public const int ic_brightness_1_white_24dp = 2130837662;
+			public const int icon = 2130837663;
+		}
+		
+		public partial class Layout
+		{
+			public const int Tabbar = 2130903040;
+			public const int Toolbar = 2130903041;
+		}
+		
 		public partial class Styleable
 		{
+			public static int[] ActionBar;
+			public static int[] ActionBarLayout;
+			public static int[] ActionMenuItemView;
+			public static int[] ActionMode;
+			public static int[] ActivityChooserView;
+			public static int[] AlertDialog;
+			public static int[] AppBarLayout;
+			public static int[] AppBarLayoutStates;
+			public static int[] AppBarLayout_Layout;
+			public static int[] AppCompatImageView;
+			public static int[] AppCompatSeekBar;
+			public static int[] AppCompatTextHelper;
+			public static int[] AppCompatTextView;
+			public static int[] AppCompatTheme;
+			public static int[] BottomNavigationView;
+			public static int[] BottomSheetBehavior_Layout;
+			public static int[] ButtonBarLayout;
+			public static int[] CardView;
+			public static int[] CirclePageIndicator;
+			public static int[] CollapsingToolbarLayout;
+			public static int[] CollapsingToolbarLayout_Layout;
+			public static int[] ColorStateListItem;
+			public static int[] CompoundButton;
+			public static int[] CoordinatorLayout;
+			public static int[] CoordinatorLayout_Layout;
+			public static int[] Corpus;
+			public static int[] DesignTheme;
+			public static int[] DrawerArrowToggle;
+			public static int[] FeatureParam;
+			public static int[] FloatingActionButton;
+			public static int[] FloatingActionButton_Behavior_Layout;
+			public static int[] ForegroundLinearLayout;
+			public static int[] GlobalSearch;
+			public static int[] GlobalSearchCorpus;
+			public static int[] GlobalSearchSection;
+			public static int[] IMECorpus;
+			public static int[] LinearLayoutCompat;
+			public static int[] LinearLayoutCompat_Layout;
+			public static int[] ListPopupWindow;
+			public static int[] LoadingImageView;
+			public static int[] MediaRouteButton;
+			public static int[] MenuGroup;
+			public static int[] MenuItem;
+			public static int[] MenuView;
+			public static int[] NavigationView;
+			public static int[] PopupWindow;
+			public static int[] PopupWindowBackgroundState;
+			public static int[] RangeSliderControl;
+			public static int[] RecycleListView;
+			public static int[] RecyclerView;
+			public static int[] ScrimInsetsFrameLayout;
+			public static int[] ScrollingViewBehavior_Layout;
+			public static int[] SearchView;
+			public static int[] Section;
+			public static int[] SectionFeature;
+			public static int[] SignInButton;
+			public static int[] SnackbarLayout;
+			public static int[] Spinner;
+			public static int[] SwitchCompat;
+			public static int[] TabItem;
+			public static int[] TabLayout;
+			public static int[] TextAppearance;
+			public static int[] TextInputLayout;
+			public static int[] Toolbar;
+			public static int[] View;
+			public static int[] ViewBackgroundHelper;
+			public static int[] ViewPagerIndicator;
+			public static int[] ViewStubCompat;
+			public static int[] com_facebook_like_view;
+			public static int[] com_facebook_login_view;
+			public static int[] com_facebook_profile_picture_view;
 			
 			static Styleable()
 			{

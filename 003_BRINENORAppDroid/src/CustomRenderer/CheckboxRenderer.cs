@@ -13,7 +13,9 @@ using BRINENOR.App.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Color = Android.Graphics.Color;
+using ImageButton = Android.Widget.ImageButton;
 
+[assembly: ExportRenderer(typeof(BRINENOR.App.Droid.Controls.Checkbox), typeof(CheckboxRenderer))]
 namespace BRINENOR.App.Droid.CustomRenderer
 {
     /// <summary>

@@ -4,6 +4,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(AbsoluteLayout), typeof(BRINENOR.App.Droid.CustomRenderer.CustomAbsoluteLayoutRenderer))]
 namespace BRINENOR.App.Droid.CustomRenderer
 {
     public class LongPressGestureListener : GestureDetector.SimpleOnGestureListener

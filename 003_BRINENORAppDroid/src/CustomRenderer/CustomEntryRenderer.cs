@@ -4,6 +4,7 @@ using BRINENOR.App.Droid.CustomRenderer;
 using Android.Views;
 using Android.App;
 
+[assembly: ExportRenderer(typeof(Entry), typeof(CustomEntryRenderer))]
 namespace BRINENOR.App.Droid.CustomRenderer
 {
     /// <summary>

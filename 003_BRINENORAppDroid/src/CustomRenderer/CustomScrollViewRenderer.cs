@@ -6,6 +6,7 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(CustomScrollView), typeof(BRINENOR.App.Droid.CustomRenderer.CustomScrollViewRenderer))]
 namespace BRINENOR.App.Droid.CustomRenderer
 {
     /// <summary>

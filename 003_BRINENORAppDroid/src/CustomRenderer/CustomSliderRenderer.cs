@@ -6,6 +6,7 @@ using Xamarin.Forms.Platform.Android;
 using BRINENOR.App.Droid.CustomRenderer;
 using BRINENOR.App.Controls;
 
+[assembly: ExportRenderer(typeof(CustomSlider), typeof(CustomSliderRenderer))]
 namespace BRINENOR.App.Droid.CustomRenderer
 {
     /// <summary>

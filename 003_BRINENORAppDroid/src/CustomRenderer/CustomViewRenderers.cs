@@ -10,6 +10,8 @@ using System;
 using Android.Content.Res;
 using ColorStateList = Android.Content.Res.ColorStateList;
 
+[assembly: ExportRenderer(typeof(CircleView), typeof(CircleViewRenderer))]
+[assembly: ExportRenderer(typeof(ExpandableEditor), typeof(ExpandableEditorRenderer))]
 namespace BRINENOR.App.Droid.CustomRenderer
 {
     /// <summary>

@@ -81,21 +81,21 @@ namespace BRINENOR.App.Droid.CustomRenderer
                     // Down enables direct forwarding of the following Move events; Up and Cancel
                     // end it.
                     isDraggingPossible = true;
-                    layout?.OnTouch(App.Controls.TouchAction.Pressed, GetTouchPosition(e));
+                    layout?.OnTouch(TouchAction.Pressed, GetTouchPosition(e));
                     break;
 
                 case MotionEventActions.Move:
-                    layout?.OnTouch(App.Controls.TouchAction.Moved, GetTouchPosition(e));
+                    layout?.OnTouch(TouchAction.Moved, GetTouchPosition(e));
                     break;
 
                 case MotionEventActions.Up:
                     isDraggingPossible = false;
-                    layout?.OnTouch(App.Controls.TouchAction.Released, GetTouchPosition(e));
+                    layout?.OnTouch(TouchAction.Released, GetTouchPosition(e));
                     break;
 
                 case MotionEventActions.Cancel:
                     isDraggingPossible = false;
-                    layout?.OnTouch(App.Controls.TouchAction.Canceled, GetTouchPosition(e));
+                    layout?.OnTouch(TouchAction.Canceled, GetTouchPosition(e));
                     break;
             }
         }

@@ -4,6 +4,7 @@ using BRINENOR.App.Controls;
 using System.ComponentModel;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(RoundedBoxView), typeof(BRINENOR.App.Droid.CustomRenderer.RoundedBoxViewRenderer))]
 namespace BRINENOR.App.Droid.CustomRenderer
 {
     public class RoundedBoxViewRenderer : BoxRenderer
