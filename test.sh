@@ -18,4 +18,5 @@ status=0
 dotnet test BRINENOR.sln --no-build -nologo 2>&1 | tee /tmp/brinenor-test.log || status=$?
 grep -oE '(Passed|Failed): +[0-9]+' /tmp/brinenor-test.log | awk '{n[$1]+=$2} END {print n["Passed:"]+0 " passed, " n["Failed:"]+0 " failed"}'
 dotnet run --no-build --project examples/DalExample || status=$?
+dotnet run --no-build --project examples/DroidExample || status=$?
 exit "$status"

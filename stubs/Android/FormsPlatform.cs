@@ -188,6 +188,14 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>
+        /// The view of a list's cell, made by the cell renderer that the registrar holds for it.
+        /// </summary>
+        public static AView CreateCell(Cell cell, AView convertView, AViewGroup parent, Context context)
+        {
+            return Registrar.Registered.GetHandlerForObject<CellRenderer>(cell).GetCell(cell, convertView, parent, context);
+        }
+
+        /// <summary>
         /// Lays the element out at the bounds (in Forms units) and its native view at the same
         /// bounds in pixels.
         /// </summary>
@@ -339,11 +347,13 @@ namespace Xamarin.Forms.Platform.Android
             AddView(control);
         }
 
-        protected override void OnElementChanged(ElementChangedEventArgs<TView> e)
+        /// <summary>
+        /// Makes the native control on the first element, as each platform renderer does.
+        /// </summary>
+        protected void EnsureNativeControl()
         {
-            base.OnElementChanged(e);
-            if (e.NewElement != null && Control == null && CreateNativeControl() is TNativeView control)
-                SetNativeControl(control);
+            if (Element != null && Control == null)
+                SetNativeControl(CreateNativeControl());
         }
     }
 
@@ -372,6 +382,7 @@ namespace Xamarin.Forms.Platform.Android
         protected override void OnElementChanged(ElementChangedEventArgs<Label> e)
         {
             base.OnElementChanged(e);
+            EnsureNativeControl();
             if (e.NewElement != null)
                 Control.Text = e.NewElement.Text;
         }
@@ -390,6 +401,12 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         protected override global::Android.Widget.EditText CreateNativeControl() => new global::Android.Widget.EditText(Context) { Text = Element.Text };
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)
+        {
+            base.OnElementChanged(e);
+            EnsureNativeControl();
+        }
     }
 
     public class EditorRenderer : ViewRenderer<Editor, global::Android.Widget.EditText>
@@ -399,6 +416,12 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         protected override global::Android.Widget.EditText CreateNativeControl() => new global::Android.Widget.EditText(Context) { Text = Element.Text };
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Editor> e)
+        {
+            base.OnElementChanged(e);
+            EnsureNativeControl();
+        }
     }
 
     public class SliderRenderer : ViewRenderer<Slider, global::Android.Widget.SeekBar>
@@ -412,6 +435,12 @@ namespace Xamarin.Forms.Platform.Android
             var seekBar = new global::Android.Widget.SeekBar(Context);
             seekBar.Progress = (int)((Element.Value - Element.Minimum) / (Element.Maximum - Element.Minimum) * seekBar.Max);
             return seekBar;
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Slider> e)
+        {
+            base.OnElementChanged(e);
+            EnsureNativeControl();
         }
     }
 
@@ -430,6 +459,8 @@ namespace Xamarin.Forms.Platform.Android
         {
             var oldElement = Element;
             Element = element;
+            if (element is ScrollView scrollView && scrollView.Content != null)
+                AddView(Platform.CreateRendererWithContext(scrollView.Content, Context).View);
             var args = new VisualElementChangedEventArgs(oldElement, element);
             OnElementChanged(args);
             ElementChanged?.Invoke(this, args);
@@ -531,6 +562,7 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
         protected override void OnElementChanged(ElementChangedEventArgs<Button> e)
         {
             base.OnElementChanged(e);
+            EnsureNativeControl();
             if (e.NewElement == null)
                 return;
             Control.Text = e.NewElement.Text;
@@ -563,6 +595,12 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
         }
 
         protected override global::Android.Widget.EditText CreateNativeControl() => new global::Android.Widget.EditText(Context) { Text = Element.SelectedItem?.ToString() };
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Picker> e)
+        {
+            base.OnElementChanged(e);
+            EnsureNativeControl();
+        }
     }
 
     public class FrameRenderer : VisualElementRenderer<Frame>

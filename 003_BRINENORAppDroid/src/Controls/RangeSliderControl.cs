@@ -28,5 +28,12 @@ namespace BRINENOR.App.Droid.Controls
         }
 
         protected override RangeSliderControl CreateNativeControl() => new RangeSliderControl(Context);
+
+        protected override void OnElementChanged(ElementChangedEventArgs<RangeSlider> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement != null && Control == null)
+                SetNativeControl(CreateNativeControl());
+        }
     }
 }

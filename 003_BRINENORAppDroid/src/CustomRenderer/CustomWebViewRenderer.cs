@@ -27,6 +27,8 @@ namespace BRINENOR.App.Droid.CustomRenderer
         protected override void OnElementChanged(ElementChangedEventArgs<CustomWebView> e)
         {
             base.OnElementChanged(e);
+            if (e.NewElement != null && Control == null)
+                SetNativeControl(CreateNativeControl());
             if (e.NewElement?.Source is UrlWebViewSource source)
                 Control.LoadUrl(source.Url);
         }

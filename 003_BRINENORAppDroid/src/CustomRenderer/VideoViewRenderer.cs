@@ -29,6 +29,8 @@ namespace BRINENOR.App.Droid.CustomRenderer
         protected override void OnElementChanged(ElementChangedEventArgs<VideoView> e)
         {
             base.OnElementChanged(e);
+            if (e.NewElement != null && Control == null)
+                SetNativeControl(CreateNativeControl());
             if (e.NewElement != null && CrossMediaManager.Current.VideoPlayer != null)
                 CrossMediaManager.Current.VideoPlayer.RenderSurface = Control;
         }
