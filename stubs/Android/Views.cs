@@ -511,6 +511,8 @@ namespace Android.Widget
         public Button(Context context) : base(context)
         {
             Clickable = true;
+            // The system's button padding.
+            SetPadding(32, 28, 32, 28);
             TransformationMethod = new Android.Text.Method.AllCapsTransformationMethod();
             StateListAnimator = new Android.Animation.StateListAnimator();
         }

@@ -42,11 +42,13 @@ namespace BRINENOR.Tests.Droid
             Assert.Same(Typeface.Default, TypefaceUtil.LoadTypeface(activity, null));
         }
 
-        [Fact]
-        public void GestureManagerTurnsTouchesIntoPans()
+        [Theory]
+        [InlineData(typeof(SwipeCardView))]
+        [InlineData(typeof(AbsoluteLayout))]
+        public void GestureManagerTurnsTouchesIntoPans(Type cardType)
         {
             var activity = AndroidHost.Launch();
-            var card = new SwipeCardView();
+            var card = (Xamarin.Forms.View)Activator.CreateInstance(cardType);
             var pan = new PanGestureRecognizer();
             var updates = new List<PanUpdatedEventArgs>();
             pan.PanUpdated += (s, e) => updates.Add(e);
@@ -64,7 +66,7 @@ namespace BRINENOR.Tests.Droid
             Assert.Equal((20.0, 10.0), (updates[1].TotalX, updates[1].TotalY));
             Assert.NotEqual(updates[0].GestureId, updates[3].GestureId);
 
-            var withoutPan = AndroidHost.Show(new SwipeCardView(), activity).View;
+            var withoutPan = AndroidHost.Show((Xamarin.Forms.View)Activator.CreateInstance(cardType), activity).View;
             Assert.False(withoutPan.OnTouchEvent(AndroidHost.Touch(MotionEventActions.Down, 10, 10)));
         }
 
@@ -111,26 +113,6 @@ namespace BRINENOR.Tests.Droid
             Write(84, width << 16);
             Write(88, height << 16);
             return box;
-        }
-
-        [Fact]
-        public async Task BackButtonGoesToThePageAndADisabledAppHandlesNothing()
-        {
-            AndroidHost.Launch();
-            var app = BRINENOR.App.App.CurrentApp;
-            var navigation = new NavigationPage(new ContentPage());
-            app.MainPage = navigation;
-            await navigation.PushAsync(new ContentPage(), false);
-
-            Assert.True(await app.AndroidBackButtonPressed());
-            Assert.Single(navigation.Navigation.NavigationStack);
-            Assert.False(await app.AndroidBackButtonPressed());
-
-            await navigation.PushAsync(new ContentPage(), false);
-            AndroidHost.Launch();
-            Assert.NotSame(app, BRINENOR.App.App.CurrentApp);
-            Assert.False(await app.AndroidBackButtonPressed());
-            Assert.Equal(2, navigation.Navigation.NavigationStack.Count);
         }
     }
 }

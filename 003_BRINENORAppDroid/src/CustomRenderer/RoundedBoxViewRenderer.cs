@@ -88,19 +88,19 @@ namespace BRINENOR.App.Droid.CustomRenderer
             var bottomRightRadius = corners.HasFlag(CornerRadius.Corner.BottomRight) ? radius : 0;
             var bottomLeftRadius = corners.HasFlag(CornerRadius.Corner.BottomLeft) ? radius : 0;
 
-            path.MoveTo(rect.Left + topRightRadius, rect.Top);     // Top                     
-            path.LineTo(rect.Right - bottomRightRadius, rect.Top);
+            path.MoveTo(rect.Left + topLeftRadius, rect.Top);     // Top                     
+            path.LineTo(rect.Right - topRightRadius, rect.Top);
 
-            path.QuadTo(rect.Right, rect.Top, rect.Right, rect.Top + bottomRightRadius);     // Right            
-            path.LineTo(rect.Right, rect.Bottom - bottomLeftRadius);
+            path.QuadTo(rect.Right, rect.Top, rect.Right, rect.Top + topRightRadius);     // Right            
+            path.LineTo(rect.Right, rect.Bottom - bottomRightRadius);
 
-            path.QuadTo(rect.Right, rect.Bottom, rect.Right - bottomLeftRadius, rect.Bottom);   // Bottom        
-            path.LineTo(rect.Left + topLeftRadius, rect.Bottom);
+            path.QuadTo(rect.Right, rect.Bottom, rect.Right - bottomRightRadius, rect.Bottom);   // Bottom        
+            path.LineTo(rect.Left + bottomLeftRadius, rect.Bottom);
 
-            path.QuadTo(rect.Left, rect.Bottom, rect.Left, rect.Bottom - topLeftRadius);  // Left          
-            path.LineTo(rect.Left, rect.Top + topRightRadius);
+            path.QuadTo(rect.Left, rect.Bottom, rect.Left, rect.Bottom - bottomLeftRadius);  // Left          
+            path.LineTo(rect.Left, rect.Top + topLeftRadius);
 
-            path.QuadTo(rect.Left, rect.Top, rect.Left + topRightRadius, rect.Top);   // Add an arc from last drawn point to make the corner
+            path.QuadTo(rect.Left, rect.Top, rect.Left + topLeftRadius, rect.Top);   // Add an arc from last drawn point to make the corner
             path.Close();
 
             return path;
