@@ -184,7 +184,12 @@ namespace Android.Content.Res
     {
         public static Resources System { get; } = new Resources();
 
-        public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
+        /// <summary>
+        /// The one display of the device, shared by every context; a host may set its density.
+        /// </summary>
+        public DisplayMetrics DisplayMetrics => Display;
+
+        public static DisplayMetrics Display { get; } = new DisplayMetrics();
 
         public string GetResourceEntryName(int id)
         {
