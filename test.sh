@@ -4,6 +4,8 @@ set -eu
 cd "$(dirname "$0")"
 export BRINENOR_SERVER_URL=${BRINENOR_SERVER_URL:-http://127.0.0.1:5199/}
 export BRINENOR_OUTBOX=$(mktemp -d)
+# The server stand-in's test-only controls (an app store receipt marked paid, Facebook media).
+export BRINENOR_TEST_HOOKS=1
 dotnet build BRINENOR.sln -nologo -v q
 (cd stubs && [ -x node_modules/.bin/azurite-blob ] || npm ci --no-audit --no-fund --silent)
 setsid stubs/start.sh > "$BRINENOR_OUTBOX/../brinenor-server.log" 2>&1 &
@@ -15,7 +17,8 @@ for i in $(seq 240); do
   sleep 0.5
 done
 status=0
-dotnet test BRINENOR.sln --no-build -nologo 2>&1 | tee /tmp/brinenor-test.log || status=$?
+dotnet test BRINENOR.sln --no-build -nologo > /tmp/brinenor-test.log 2>&1 || status=$?
+cat /tmp/brinenor-test.log
 grep -oE '(Passed|Failed): +[0-9]+' /tmp/brinenor-test.log | awk '{n[$1]+=$2} END {print n["Passed:"]+0 " passed, " n["Failed:"]+0 " failed"}'
 dotnet run --no-build --project examples/DalExample || status=$?
 dotnet run --no-build --project examples/DroidExample || status=$?

@@ -12,11 +12,15 @@ var blobs = new Blobs(app.Configuration["BlobStorage"]);
 await blobs.Init();
 var store = new Store(app.Configuration, blobs);
 
-// Test-only controls: what a real app store or Facebook would decide.
-app.MapPost("/stub/paid", async ctx => { store.MarkPaid(await new StreamReader(ctx.Request.Body).ReadToEndAsync()); });
-app.MapPut("/stub/facebook/{userName}", async (HttpContext ctx, string userName) =>
-    await Send(ctx, store.SetFacebookMedia(userName, JsonConvert.DeserializeObject<List<FacebookMultimedia>>(await new StreamReader(ctx.Request.Body).ReadToEndAsync()))));
-app.MapGet("/stub/debuglog", ctx => Send(ctx, store.DebugLog()));
+// Test-only controls, on only when the tests start the server: what a real app store or Facebook
+// would decide, and the debug log the server keeps.
+if (app.Configuration["BRINENOR_TEST_HOOKS"] == "1")
+{
+    app.MapPost("/stub/paid", async ctx => { store.MarkPaid(await new StreamReader(ctx.Request.Body).ReadToEndAsync()); });
+    app.MapPut("/stub/facebook/{userName}", async (HttpContext ctx, string userName) =>
+        await Send(ctx, store.SetFacebookMedia(userName, JsonConvert.DeserializeObject<List<FacebookMultimedia>>(await new StreamReader(ctx.Request.Body).ReadToEndAsync()))));
+    app.MapGet("/stub/debuglog", ctx => Send(ctx, store.DebugLog()));
+}
 
 app.Map("/{area}/{name}", async (HttpContext ctx, string area, string name) =>
 {
