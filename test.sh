@@ -10,7 +10,8 @@ dotnet build BRINENOR.sln -nologo -v q
 (cd stubs && [ -x node_modules/.bin/azurite-blob ] || npm ci --no-audit --no-fund --silent)
 setsid stubs/start.sh > "$BRINENOR_OUTBOX/../brinenor-server.log" 2>&1 &
 server=$!
-trap 'kill -- -$server 2> /dev/null' EXIT
+# Azurite may hang in its graceful close: what is left after two seconds is killed.
+trap 'kill -- -$server 2> /dev/null; sleep 2; kill -9 -- -$server 2> /dev/null || true' EXIT
 for i in $(seq 240); do
   curl -sf "${BRINENOR_SERVER_URL}api/Configuration" > /dev/null && break
   kill -0 $server 2> /dev/null && [ "$i" -lt 240 ] || { cat "$BRINENOR_OUTBOX/../brinenor-server.log"; exit 1; }
