@@ -62,8 +62,6 @@ namespace Android.Util
     public class DisplayMetrics
     {
         public float Density { get; set; } = 2f;
-        public int WidthPixels { get; set; } = 1080;
-        public int HeightPixels { get; set; } = 1920;
     }
 }
 

@@ -206,11 +206,6 @@ namespace Xamarin.Forms.Platform.Android
             renderer.View.Layout((int)context.ToPixels(bounds.X), (int)context.ToPixels(bounds.Y), (int)context.ToPixels(bounds.Right), (int)context.ToPixels(bounds.Bottom));
         }
 
-        internal static void Attach(Element element, IEffectControlProvider provider)
-        {
-            element.EffectControlProvider = provider;
-        }
-
         /// <summary>
         /// Xamarin.Forms attaches the effect itself once it knows its views.
         /// </summary>
@@ -298,7 +293,7 @@ namespace Xamarin.Forms.Platform.Android
                 Element.PropertyChanged += ElementPropertyChanged;
             OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, Element));
             if (Element != null)
-                Platform.Attach(Element, this);
+                Element.EffectControlProvider = this;
             ElementChanged?.Invoke(this, new VisualElementChangedEventArgs(oldElement, Element));
         }
 

@@ -440,13 +440,6 @@ namespace Android.Widget
         public FrameLayout(Context context) : base(context)
         {
         }
-
-        public new class LayoutParams : ViewGroup.LayoutParams
-        {
-            public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
-        }
     }
 
     public class LinearLayout : ViewGroup
@@ -632,7 +625,6 @@ namespace Android.Widget
         }
 
         public void Start() => IsPlaying = VideoPath != null;
-        public void StopPlayback() => IsPlaying = false;
 
         public class SurfaceHolder : ISurfaceHolder
         {
