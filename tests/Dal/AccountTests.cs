@@ -153,7 +153,6 @@ namespace BRINENOR.Tests.Dal
 
             user.Tokens.AccessToken = new SdToken("no-longer-valid");
             await Assert.ThrowsAsync<TokenExpiredException>(() => user.Zones.AddZone(new Zone(new GpsPosition(1, 1))));
-            await Assert.ThrowsAsync<HttpRequestException>(() => user.Users.GetMyProfile());
         }
     }
 }

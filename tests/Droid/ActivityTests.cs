@@ -124,6 +124,20 @@ namespace BRINENOR.Tests.Droid
         }
 
         [Fact]
+        public void BillingAndPermissionsResultsReachTheirPlugins()
+        {
+            var activity = AndroidHost.Launch();
+            activity.DeliverActivityResult(2002, Result.Ok, new Intent());
+            Assert.Equal((2002, false), Plugin.InAppBilling.InAppBillingImplementation.Results.Last());
+
+            activity.OnRequestPermissionsResult(7, new[] { "android.permission.CAMERA", "android.permission.RECORD_AUDIO" },
+                new[] { Android.Content.PM.Permission.Granted, Android.Content.PM.Permission.Denied });
+            var granted = Plugin.Permissions.PermissionsImplementation.Current.Granted;
+            Assert.True(granted["android.permission.CAMERA"]);
+            Assert.False(granted["android.permission.RECORD_AUDIO"]);
+        }
+
+        [Fact]
         public void NetworkErrorsAreFoundInTheExceptionChain()
         {
             AndroidHost.Launch();
