@@ -23,10 +23,6 @@ namespace Android.OS
     {
         Kitkat = 19,
         Lollipop = 21,
-        LollipopMr1 = 22,
-        M = 23,
-        N = 24,
-        O = 26,
         P = 28,
     }
 
@@ -55,7 +51,6 @@ namespace Android.Util
     public enum ComplexUnitType
     {
         Px = 0,
-        Dip = 1,
         Sp = 2,
     }
 
@@ -72,14 +67,11 @@ namespace Android.Content.PM
     {
         Keyboard = 0x10,
         KeyboardHidden = 0x20,
-        Orientation = 0x80,
         ScreenSize = 0x400,
     }
 
     public enum ScreenOrientation
     {
-        Unspecified = -1,
-        Landscape = 0,
         Portrait = 1,
     }
 
@@ -91,7 +83,6 @@ namespace Android.Content.PM
 
     public class PackageInfo
     {
-        public string PackageName { get; set; }
         public int VersionCode { get; set; }
         public string VersionName { get; set; }
     }
@@ -110,7 +101,6 @@ namespace Android.Content.PM
                 throw new NameNotFoundException(packageName);
             return new PackageInfo
             {
-                PackageName = packageName,
                 VersionCode = (int?)manifest.Attribute(AndroidNs + "versionCode") ?? 0,
                 VersionName = (string)manifest.Attribute(AndroidNs + "versionName"),
             };
@@ -154,15 +144,12 @@ namespace Android.Content.Res
             this.values = values;
         }
 
-        public bool Recycled { get; private set; }
-
         public int GetResourceId(int index, int defValue) => values[index] != 0 ? values[index] : defValue;
 
         public int GetColor(int index, int defValue) => values[index] != 0 ? values[index] : defValue;
 
         public void Recycle()
         {
-            Recycled = true;
         }
     }
 
@@ -272,7 +259,6 @@ namespace Android.App
     public enum Result
     {
         Canceled = 0,
-        FirstUser = 1,
         Ok = -1,
     }
 

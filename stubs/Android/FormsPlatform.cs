@@ -31,29 +31,11 @@ namespace Xamarin.Forms
         }
     }
 
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class ExportCellAttribute : HandlerAttribute
-    {
-        public ExportCellAttribute(Type handler, Type target) : base(handler, target)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class ExportImageSourceHandlerAttribute : HandlerAttribute
-    {
-        public ExportImageSourceHandlerAttribute(Type handler, Type target) : base(handler, target)
-        {
-        }
-    }
-
     public static class Forms
     {
         private static bool registered;
 
         public static Context Context { get; private set; }
-
-        public static bool IsInitialized => registered;
 
         public static void Init(Context activity, Bundle bundle)
         {
@@ -76,8 +58,7 @@ namespace Xamarin.Forms
             Registrar.Registered.Register(typeof(Picker), typeof(Platform.Android.AppCompat.PickerRenderer));
             Registrar.Registered.Register(typeof(Frame), typeof(Platform.Android.AppCompat.FrameRenderer));
             Registrar.Registered.Register(typeof(ViewCell), typeof(ViewCellRenderer));
-            Registrar.Registered.Register(typeof(FileImageSource), typeof(FileImageSourceHandler));
-            Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute), typeof(ExportCellAttribute), typeof(ExportImageSourceHandlerAttribute) });
+            Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
             registered = true;
         }
 
@@ -243,15 +224,10 @@ namespace Xamarin.Forms.Platform.Android
     {
     }
 
-    public interface IImageSourceHandler : IRegisterable
-    {
-        Task<Bitmap> LoadImageAsync(ImageSource imagesource, Context context, CancellationToken cancelationToken = default);
-    }
-
     /// <summary>
     /// A file image is a drawable of the app's resources, named by the file without its ending.
     /// </summary>
-    public class FileImageSourceHandler : IImageSourceHandler
+    public class FileImageSourceHandler
     {
         public Task<Bitmap> LoadImageAsync(ImageSource imagesource, Context context, CancellationToken cancelationToken = default)
         {
@@ -425,12 +401,7 @@ namespace Xamarin.Forms.Platform.Android
         {
         }
 
-        protected override global::Android.Widget.SeekBar CreateNativeControl()
-        {
-            var seekBar = new global::Android.Widget.SeekBar(Context);
-            seekBar.Progress = (int)((Element.Value - Element.Minimum) / (Element.Maximum - Element.Minimum) * seekBar.Max);
-            return seekBar;
-        }
+        protected override global::Android.Widget.SeekBar CreateNativeControl() => new global::Android.Widget.SeekBar(Context);
 
         protected override void OnElementChanged(ElementChangedEventArgs<Slider> e)
         {
@@ -518,8 +489,6 @@ namespace Xamarin.Forms.Platform.Android
         public static int TabLayoutResource { get; set; }
         public static int ToolbarResource { get; set; }
 
-        public Xamarin.Forms.Application FormsApplication { get; private set; }
-
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
@@ -528,7 +497,6 @@ namespace Xamarin.Forms.Platform.Android
 
         protected void LoadApplication(Xamarin.Forms.Application application)
         {
-            FormsApplication = application;
             Xamarin.Forms.Application.Current = application;
             var content = (AViewGroup)Window.DecorView.GetChildAt(0);
             if (application.MainPage != null)

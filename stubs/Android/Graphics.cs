@@ -54,7 +54,6 @@ namespace Android.Graphics
     {
         AntiAlias = 1,
         UnderlineText = 8,
-        StrikeThruText = 16,
     }
 
     public class Paint : Java.Lang.Object
@@ -246,9 +245,6 @@ namespace Android.Graphics
         public enum Mode
         {
             Src,
-            SrcIn,
-            SrcOver,
-            Multiply,
         }
     }
 
@@ -297,13 +293,9 @@ namespace Android.Graphics.Drawables.Shapes
         public RoundRectShape(float[] outerRadii, RectF inset, float[] innerRadii)
         {
             OuterRadii = outerRadii;
-            Inset = inset;
-            InnerRadii = innerRadii;
         }
 
         public float[] OuterRadii { get; }
-        public RectF Inset { get; }
-        public float[] InnerRadii { get; }
 
         public override string ToString() => $"RoundRect radii {string.Join(",", OuterRadii)}";
     }
@@ -401,12 +393,10 @@ namespace Android.Graphics.Drawables
         {
             Color = color;
             Content = content;
-            Mask = mask;
         }
 
         public ColorStateList Color { get; }
         public Drawable Content { get; }
-        public Drawable Mask { get; }
 
         public override string ToString() => $"Ripple {Color.DefaultColor} over {Content}";
     }
@@ -414,10 +404,12 @@ namespace Android.Graphics.Drawables
     public class StateListDrawable : Drawable
     {
         public List<(int[] States, Drawable Drawable)> States { get; } = new List<(int[], Drawable)>();
-        public int ExitFadeDuration { get; private set; }
 
         public void AddState(int[] stateSet, Drawable drawable) => States.Add((stateSet, drawable));
-        public void SetExitFadeDuration(int ms) => ExitFadeDuration = ms;
+
+        public void SetExitFadeDuration(int ms)
+        {
+        }
 
         /// <summary>
         /// The first entry whose states are all in the view's state wins, as on a device.

@@ -9,8 +9,6 @@ namespace Java.Lang
     /// </summary>
     public class Object : IDisposable
     {
-        public bool IsDisposed { get; private set; }
-
         public void Dispose()
         {
             Dispose(true);
@@ -18,7 +16,6 @@ namespace Java.Lang
 
         protected virtual void Dispose(bool disposing)
         {
-            IsDisposed = true;
         }
     }
 
@@ -101,10 +98,7 @@ namespace Android.Runtime
     {
         public RegisterAttribute(string name)
         {
-            Name = name;
         }
-
-        public string Name { get; }
     }
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
@@ -142,7 +136,6 @@ namespace Android.Runtime
         }
 
         public Exception Exception { get; }
-        public bool Handled { get; set; }
     }
 
     public static class AndroidEnvironment

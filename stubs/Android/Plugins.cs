@@ -110,16 +110,10 @@ namespace Xamarin.Facebook.Login
 
         public string[] RequestedPermissions { get; private set; } = new string[0];
 
-        /// <summary>
-        /// The activity the login was started from; its result goes back there.
-        /// </summary>
-        public Activity LoginActivity { get; private set; }
-
         public void RegisterCallback(ICallbackManager callbackManager, IFacebookCallback callback) => Callbacks.Add((callbackManager, callback));
 
         public void LogInWithReadPermissions(Activity activity, ICollection<string> permissions)
         {
-            LoginActivity = activity;
             RequestedPermissions = permissions?.ToArray() ?? new string[0];
         }
 
@@ -196,7 +190,6 @@ namespace Plugin.MediaManager.Abstractions
     /// </summary>
     public interface IVideoSurface
     {
-        bool IsDisposed { get; }
     }
 
     public interface IVideoPlayer

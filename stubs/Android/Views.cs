@@ -43,24 +43,18 @@ namespace Android.Views
     [Flags]
     public enum SoftInput
     {
-        AdjustUnspecified = 0,
         AdjustResize = 0x10,
-        AdjustPan = 0x20,
         AdjustNothing = 0x30,
     }
 
     public enum LayerType
     {
-        None,
-        Software,
-        Hardware,
+        Software = 1,
     }
 
     public enum MeasureSpecMode
     {
-        Unspecified = 0,
         Exactly = 0x40000000,
-        AtMost = int.MinValue,
     }
 
     public class MotionEvent : Java.Lang.Object
@@ -132,10 +126,7 @@ namespace Android.Views
         public int PaddingRight { get; private set; }
         public int PaddingBottom { get; private set; }
         public Drawable Background { get; private set; }
-        public bool WillNotDraw { get; private set; }
         public LayerType LayerType { get; private set; }
-        public int InvalidateCount { get; private set; }
-        public bool IsLayoutRequested { get; private set; }
         public ViewGroup Parent { get; internal set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; } = new ViewGroup.LayoutParams(-1, -1);
         public ViewTreeObserver ViewTreeObserver => RootView is View root && root != this ? root.ViewTreeObserver : observer;
@@ -172,9 +163,18 @@ namespace Android.Views
             PaddingBottom = bottom;
         }
 
-        public void Invalidate() => InvalidateCount++;
-        public void RequestLayout() => IsLayoutRequested = true;
-        public void SetWillNotDraw(bool willNotDraw) => WillNotDraw = willNotDraw;
+        public void Invalidate()
+        {
+        }
+
+        public void RequestLayout()
+        {
+        }
+
+        public void SetWillNotDraw(bool willNotDraw)
+        {
+        }
+
         public void SetLayerType(LayerType type, Paint paint) => LayerType = type;
         public void SetOnTouchListener(IOnTouchListener listener) => touchListener = listener;
 
@@ -214,7 +214,6 @@ namespace Android.Views
             Top = top;
             Width = right - left;
             Height = bottom - top;
-            IsLayoutRequested = false;
             OnLayout(changed, left, top, right, bottom);
             if (Parent == null)
                 ViewTreeObserver.DispatchOnGlobalLayout();
@@ -239,12 +238,7 @@ namespace Android.Views
         {
             if (Background is ColorDrawable color)
                 canvas.DrawColor(color.Color);
-            OnDraw(canvas);
             DispatchDraw(canvas);
-        }
-
-        protected virtual void OnDraw(Canvas canvas)
-        {
         }
 
         protected virtual void DispatchDraw(Canvas canvas)
@@ -285,7 +279,6 @@ namespace Android.Views
         public static class MeasureSpec
         {
             public static int GetSize(int measureSpec) => measureSpec & 0x3fffffff;
-            public static MeasureSpecMode GetMode(int measureSpec) => (MeasureSpecMode)(measureSpec & unchecked((int)0xc0000000));
             public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & 0x3fffffff) | (int)mode;
         }
 
@@ -518,26 +511,24 @@ namespace Android.Widget
         }
 
         public Drawable Drawable { get; private set; }
-        public bool AdjustViewBounds { get; private set; }
-        public ScaleType CurrentScaleType { get; private set; } = ScaleType.FitCenter;
 
         public void SetImageDrawable(Drawable drawable) => Drawable = drawable;
-        public void SetAdjustViewBounds(bool adjustViewBounds) => AdjustViewBounds = adjustViewBounds;
-        public void SetScaleType(ScaleType scaleType) => CurrentScaleType = scaleType;
+
+        public void SetAdjustViewBounds(bool adjustViewBounds)
+        {
+        }
+
+        public void SetScaleType(ScaleType scaleType)
+        {
+        }
 
         public class ScaleType : Java.Lang.Object
         {
-            private readonly string name;
-
-            private ScaleType(string name)
+            private ScaleType()
             {
-                this.name = name;
             }
 
-            public static readonly ScaleType FitCenter = new ScaleType("FitCenter");
-            public static readonly ScaleType CenterCrop = new ScaleType("CenterCrop");
-
-            public override string ToString() => name;
+            public static readonly ScaleType FitCenter = new ScaleType();
         }
     }
 
@@ -558,8 +549,6 @@ namespace Android.Widget
         public bool SplitTrack { get; set; } = true;
         public Drawable ProgressDrawable { get; set; } = new Drawable();
         public Drawable Thumb { get; private set; }
-        public int Max { get; set; } = 1000;
-        public int Progress { get; set; }
 
         public void SetThumb(Drawable thumb) => Thumb = thumb;
     }
@@ -610,21 +599,20 @@ namespace Android.Widget
         }
 
         public ISurfaceHolder Holder { get; } = new SurfaceHolder();
-        public string VideoPath { get; private set; }
-        public bool IsPlaying { get; private set; }
 
         public event EventHandler Prepared;
 
         public void SetVideoPath(string path)
         {
-            VideoPath = path;
             var player = new Android.Media.MediaPlayer();
             player.SetDataSource(path);
             player.Prepare();
             Prepared?.Invoke(player, EventArgs.Empty);
         }
 
-        public void Start() => IsPlaying = VideoPath != null;
+        public void Start()
+        {
+        }
 
         public class SurfaceHolder : ISurfaceHolder
         {
