@@ -95,8 +95,8 @@ namespace BRINENOR.Common.DAL
 
 
         /// <summary>
-        /// Any HttpRequestException whose message starts with "400" is reported as an expired
-        /// token.
+        /// A 400 status, or an HttpRequestException whose message starts with "400", is reported
+        /// as an expired token.
         /// </summary>
         protected async Task<string> InternalHttpGetRequestString(string url, AccessToken accessToken = null)
         {
@@ -108,7 +108,10 @@ namespace BRINENOR.Common.DAL
 
                 try
                 {
-                    return await httpClient.GetStringAsync(url);
+                    var httpResponseMessage = await httpClient.GetAsync(url);
+                    if (httpResponseMessage.StatusCode == System.Net.HttpStatusCode.BadRequest)
+                        throw new TokenExpiredException();
+                    return await httpResponseMessage.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
                 }
                 catch (AggregateException ex)
                 {
@@ -216,8 +219,9 @@ namespace BRINENOR.Common.DAL
                     long bytesToRead = Math.Min(blockSize, bytesToUpload);
                     byte[] bytes = new byte[bytesToRead];
                     blobContent.Position = startPos;
-                    // The ReadAsync count is ignored, so a short read leaves zeros in the block.
-                    await blobContent.ReadAsync(bytes, 0, (int)bytesToRead);
+                    // A read may return fewer bytes than asked, so read until the block is full.
+                    for (int read = 0, count = 1; read < bytesToRead && count > 0; read += count)
+                        count = await blobContent.ReadAsync(bytes, read, (int)bytesToRead - read);
                     // The index is padded to six digits so every block id has the same length,
                     // which the blob service requires.
                     string blockId = Convert.ToBase64String(Encoding.UTF8.GetBytes(index.ToString("d6")));

@@ -153,6 +153,7 @@ namespace BRINENOR.Tests.Dal
 
             user.Tokens.AccessToken = new SdToken("no-longer-valid");
             await Assert.ThrowsAsync<TokenExpiredException>(() => user.Zones.AddZone(new Zone(new GpsPosition(1, 1))));
+            await Assert.ThrowsAsync<TokenExpiredException>(() => user.Users.GetMyProfile());
         }
     }
 }

@@ -15,6 +15,18 @@ namespace BRINENOR.Tests.Dal
     {
         private static MemoryStream Data(int size) => new MemoryStream(new byte[size]);
 
+        /// <summary>
+        /// A stream whose reads return at most 1000 bytes, as a network or file stream may.
+        /// </summary>
+        private class ShortReads : MemoryStream
+        {
+            public ShortReads(byte[] data) : base(data)
+            {
+            }
+
+            public override Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken) => base.ReadAsync(buffer, offset, Math.Min(count, 1000), cancellationToken);
+        }
+
         [Fact]
         public async Task FacebookListsAreTheUsersOwn()
         {
@@ -55,14 +67,16 @@ namespace BRINENOR.Tests.Dal
             var progress = new ProgressInfo(600 * 1024);
             var reports = new List<long>();
             progress.ProgressChanged += (s, uploaded) => reports.Add(uploaded);
-            await user.Users.UploadProfilePicture(new Rectangle { Width = 10, Height = 10 }, 0, Data(600 * 1024), progress);
+            var content = new byte[600 * 1024];
+            new Random(1).NextBytes(content);
+            await user.Users.UploadProfilePicture(new Rectangle { Width = 10, Height = 10 }, 0, new ShortReads(content), progress);
             Assert.Equal(new long[] { 262144, 524288, 614400, 614400 }, reports);
 
             await user.Users.UploadProfilePicture(null, 1, Data(1000));
             var pictures = await user.Users.GetProfilePictures();
             Assert.Equal(2, pictures.Count);
             using (var client = new HttpClient())
-                Assert.Equal(600 * 1024, (await client.GetByteArrayAsync(pictures[0].Link)).Length);
+                Assert.Equal(content, await client.GetByteArrayAsync(pictures[0].Link));
             Assert.Equal(10, pictures[0].CropRect.Width);
         }
 
