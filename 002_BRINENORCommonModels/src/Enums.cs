@@ -83,10 +83,9 @@ namespace BRINENOR.Common.Models
         NewAdminMessage = 128,
 
         /// <summary>
-        /// Shares the value 128 with NewAdminMessage, so the two cannot be told apart when read
-        /// back from a value.
+        /// There is a new admin chat message.
         /// </summary>
-        NewAdminChatMessage = 128
+        NewAdminChatMessage = 256
 
     }
 
