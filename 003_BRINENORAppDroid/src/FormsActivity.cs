@@ -138,6 +138,16 @@ namespace BRINENOR.App.Droid
             Xamarin.Facebook.AppEvents.AppEventsLogger.ActivateApp(Application);
         }
 
+        protected override void OnDestroy()
+        {
+            // The handlers are static events, so they are removed with the activity.
+            AppDomain.CurrentDomain.UnhandledException -= CurrentDomain_UnhandledException;
+            TaskScheduler.UnobservedTaskException -= TaskScheduler_UnobservedTaskException;
+            AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironment_UnhandledExceptionRaiser;
+
+            base.OnDestroy();
+        }
+
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Android.App.Result resultCode, Android.Content.Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);

@@ -94,7 +94,7 @@ Console.WriteLine($"    unfocused: soft input {activity.Window.SoftInputMode}");
 var editor = Native<Android.Widget.EditText>(Show("ExpandableEditor", new ExpandableEditor { ExtraTopClickableArea = 10 }));
 Console.WriteLine($"    top padding {editor.PaddingTop}, background {editor.Background}");
 
-var picker = Native<Android.Widget.EditText>(Show("CustomPicker", new CustomPicker { FontSize = 16, BorderColor = Xamarin.Forms.Color.Gray, BorderThickness = 2, BackgroundColor = Xamarin.Forms.Color.White }));
+var picker = Native<Android.Widget.EditText>(Show("CustomPicker", new CustomPicker { FontSize = 16, BorderColor = Xamarin.Forms.Color.Gray, BorderThickness = 2, FillColor = Xamarin.Forms.Color.White }));
 Console.WriteLine($"    text size {picker.TextSize}px, background {picker.Background}");
 var slider = Native<Android.Widget.SeekBar>(Show("CustomSlider", new CustomSlider { ThumbSize = 20, TrackColor = Xamarin.Forms.Color.Orange }));
 Console.WriteLine($"    thumb {slider.Thumb}, track colour {slider.ProgressDrawable.ColorFilter}");

@@ -329,13 +329,21 @@ namespace Android.App
         public void DeliverActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
         public void SetContentView(View view) => Window.DecorView.AddView(view);
         public View FindViewById(int id) => Window.DecorView.FindViewById(id);
-        public void Finish() => IsFinishing = true;
+        public void Finish()
+        {
+            IsFinishing = true;
+            OnDestroy();
+        }
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
         }
 
         protected virtual void OnResume()
+        {
+        }
+
+        protected virtual void OnDestroy()
         {
         }
 

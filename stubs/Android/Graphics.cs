@@ -229,6 +229,10 @@ namespace Android.Graphics
             return new Bitmap(width, height);
         }
 
+        public void Recycle()
+        {
+        }
+
         public override string ToString() => $"Bitmap {Width}x{Height}";
     }
 

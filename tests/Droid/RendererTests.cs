@@ -111,10 +111,17 @@ namespace BRINENOR.Tests.Droid
         [Fact]
         public void CustomButtonImageMarginAndSystemPaddings()
         {
-            var button = Native<Button>(new CustomButton { ImageSource = "icon.png", ImageMargin = new Thickness(2, 4, 6, 0) });
+            var element = new CustomButton { ImageSource = "icon.png", ImageMargin = new Thickness(2, 4, 6, 0) };
+            var button = Native<Button>(element);
             var image = button.GetCompoundDrawables()[0];
             Assert.Equal("(8,8,64,64)", image.Bounds.ToString());
             Assert.Equal((4, 12, 12), (button.PaddingLeft, button.PaddingRight, button.CompoundDrawablePadding));
+
+            var narrow = new BitmapDrawable(new Bitmap(36, 72));
+            var empty = new BitmapDrawable(new Bitmap(36, 0));
+            button.SetCompoundDrawables(narrow, null, empty, null);
+            element.ImageMargin = new Thickness(2, 4, 6, 1);
+            Assert.Equal(("(4,8,32,64)", "(0,0,0,0)"), (narrow.Bounds.ToString(), empty.Bounds.ToString()));
 
             Assert.Equal((0, 0), (Native<Button>(new CustomButton()).PaddingLeft, Native<Button>(new CustomButton()).PaddingTop));
             var kept = Native<Button>(new CustomButton { HasSystemPaddings = true });
@@ -176,7 +183,7 @@ namespace BRINENOR.Tests.Droid
             Directory.CreateDirectory(fonts);
             File.WriteAllBytes(System.IO.Path.Combine(fonts, "Picker.ttf"), new byte[4]);
 
-            var picker = new CustomPicker { FontFamily = "fonts/Picker.ttf#Picker", FontSize = 16, BorderColor = FormsColor.Gray, BorderThickness = 1.5, BackgroundColor = FormsColor.White };
+            var picker = new CustomPicker { FontFamily = "fonts/Picker.ttf#Picker", FontSize = 16, BorderColor = FormsColor.Gray, BorderThickness = 1.5, FillColor = FormsColor.White };
             var text = Native<EditText>(picker);
             Assert.Equal(("fonts/Picker.ttf", 32f), (text.Typeface.Name, text.TextSize));
             var border = Assert.IsType<GradientDrawable>(text.Background);
@@ -185,6 +192,8 @@ namespace BRINENOR.Tests.Droid
 
             picker.BorderColor = FormsColor.Red;
             Assert.Equal("Gradient #FFFFFFFF radius 10 stroke 1 #FFFF0000", text.Background.ToString());
+            picker.FillColor = FormsColor.Yellow;
+            Assert.Equal("Gradient #FFFFFF00 radius 10 stroke 1 #FFFF0000", text.Background.ToString());
             picker.FontFamily = "fonts/Missing.ttf";
             Assert.Equal("fonts/Picker.ttf", text.Typeface.Name);
         }
@@ -233,11 +242,14 @@ namespace BRINENOR.Tests.Droid
         public void ExtendedViewCellShowsItsSelectedBackground()
         {
             var cell = new ExtendedViewCell { View = new Label(), SelectedBackgroundColor = FormsColor.Yellow };
-            var view = Platform.CreateCell(cell, null, null, activity);
+            var recycled = new ViewGroup(activity);
+            var unselected = new ColorDrawable(AColor.Gray);
+            recycled.SetBackground(unselected);
+            var view = Platform.CreateCell(cell, recycled, null, activity);
             cell.SetValue(ListViewAdapter.IsSelectedProperty, true);
             Assert.Equal(AColor.ParseColor("#FFFF00").ToArgb(), ((ColorDrawable)view.Background).Color.ToArgb());
             cell.SetValue(ListViewAdapter.IsSelectedProperty, false);
-            Assert.Null(view.Background);
+            Assert.Same(unselected, view.Background);
         }
 
         [Fact]

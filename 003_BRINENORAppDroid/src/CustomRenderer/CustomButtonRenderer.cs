@@ -167,19 +167,19 @@ namespace BRINENOR.App.Droid.CustomRenderer
 
                 foreach (var drawable in Control.GetCompoundDrawables())
                 {
-                    if (drawable != null)
+                    if (drawable != null && drawable.IntrinsicHeight > 0)
                     {
                         var bounds = drawable.Bounds;
 
                         // The image height shrinks by the top margin in pixels. For example, a 48
                         // px image with a 4 dp top margin at density 2 gives 48 - 8 = 40.
                         var height = drawable.IntrinsicHeight - (int)ContextExtensions.ToPixels(Context, imageMargin.Top);
-                        var ratio = drawable.IntrinsicWidth / drawable.IntrinsicHeight;
-                        var width = height * ratio;
+                        var ratio = (double)drawable.IntrinsicWidth / drawable.IntrinsicHeight;
+                        var width = (int)(height * ratio);
 
                         drawable.SetBounds(drawable.IntrinsicWidth - width,
                                            (int)ContextExtensions.ToPixels(Context, imageMargin.Top),
-                                           height * ratio,
+                                           width,
                                            height);
                     }
                 }

@@ -88,7 +88,7 @@ namespace BRINENOR.App.Droid.CustomRenderer
                 {
                     // The cast truncates the thickness to whole pixels, so 1.5 becomes 1.
                     int Thickness = (int)picker.BorderThickness;
-                    AColor backgroundColor = picker.BackgroundColor.ToAndroid();
+                    AColor backgroundColor = picker.FillColor.ToAndroid();
                     AColor TemptBordercolor = picker.BorderColor.ToAndroid();
                     border.SetCornerRadius(10);
                     border.SetColor(backgroundColor);

@@ -150,6 +150,8 @@ namespace BRINENOR.App.Droid.CustomRenderer
 
                 UpdateTextColor();
 
+                // Unhooked first, so a renderer that gets a new element keeps one handler.
+                Control.FocusChange -= OnFocusChanged;
                 Control.FocusChange += OnFocusChanged;
             }
         }

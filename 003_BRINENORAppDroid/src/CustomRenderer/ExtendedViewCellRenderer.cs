@@ -74,9 +74,8 @@ namespace BRINENOR.App.Droid.CustomRenderer
                 }
                 else
                 {
-                    // Clearing the background removes any background the view had before it was
-                    // selected.
-                    _cellCore.SetBackground(null);
+                    // Deselecting restores the background the view had before it was selected.
+                    _cellCore.SetBackground(_unselectedBackground);
                 }
             }
         }

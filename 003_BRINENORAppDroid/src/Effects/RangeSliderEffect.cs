@@ -33,8 +33,11 @@ namespace BRINENOR.App.Droid.Effects
                         // ThumbSize is in device-independent units. For example, 20 at density 2.0
                         // gives 40 pixels, and the cast drops any fraction.
                         var density = (int)(effect.ThumbSize * Control.Context.Resources.DisplayMetrics.Density);
-                        Bitmap b = BitmapFactory.DecodeResource(Control.Resources, 2130837662);
-                        b = Bitmap.CreateScaledBitmap(b, density, density, true);
+                        Bitmap decoded = BitmapFactory.DecodeResource(Control.Resources, Resource.Drawable.ic_brightness_1_white_24dp);
+                        Bitmap b = Bitmap.CreateScaledBitmap(decoded, density, density, true);
+                        // The scaled copy is used from here on, so the decoded one is released.
+                        if (b != decoded)
+                            decoded.Recycle();
                         rangeSlider.ThumbImage = b;
                         // The same bitmap serves all three states, so the thumb looks unchanged
                         // when pressed or disabled.
