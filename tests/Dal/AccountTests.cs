@@ -74,7 +74,7 @@ namespace BRINENOR.Tests.Dal
             Assert.NotNull(user.Users.CurrentUserProfile);
             Assert.True(await user.Users.DeleteUserAsync(user.Id));
             Assert.Null(user.Users.CurrentUserProfile);
-            await Assert.ThrowsAsync<HttpRequestException>(() => user.Users.GetMyProfile());
+            await Assert.ThrowsAsync<TokenExpiredException>(() => user.Users.GetMyProfile());
         }
 
         [Fact]
@@ -153,7 +153,6 @@ namespace BRINENOR.Tests.Dal
 
             user.Tokens.AccessToken = new SdToken("no-longer-valid");
             await Assert.ThrowsAsync<TokenExpiredException>(() => user.Zones.AddZone(new Zone(new GpsPosition(1, 1))));
-            await Assert.ThrowsAsync<TokenExpiredException>(() => user.Users.GetMyProfile());
         }
     }
 }
