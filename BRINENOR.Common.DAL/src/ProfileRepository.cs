@@ -84,11 +84,11 @@ namespace BRINENOR.Common.DAL
             // Both requests start before either is awaited, so photos and videos load
             // concurrently. The total wait is about that of the slower request.
             var imagesTask = HttpGetRequest<List<FacebookPicture>>(ServerAccess.GetPhotosUrl(profileId), AccessToken);
-            var videos = HttpGetRequest<List<FacebookMultimedia>>(ServerAccess.GetVideosUrl(profileId), AccessToken);
+            var videosTask = HttpGetRequest<List<FacebookMultimedia>>(ServerAccess.GetVideosUrl(profileId), AccessToken);
             var imagesAndVideos = new ImagesAndVideos
                 {
                     Images = await imagesTask,
-                    Videos = await videos
+                    Videos = await videosTask
                 };
             return imagesAndVideos;
         }

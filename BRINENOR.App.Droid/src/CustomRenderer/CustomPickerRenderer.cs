@@ -87,12 +87,12 @@ namespace BRINENOR.App.Droid.CustomRenderer
                 try
                 {
                     // The cast truncates the thickness to whole pixels, so 1.5 becomes 1.
-                    int Thickness = (int)picker.BorderThickness;
+                    int thickness = (int)picker.BorderThickness;
                     AColor backgroundColor = picker.FillColor.ToAndroid();
-                    AColor TemptBordercolor = picker.BorderColor.ToAndroid();
+                    AColor borderColor = picker.BorderColor.ToAndroid();
                     border.SetCornerRadius(10);
                     border.SetColor(backgroundColor);
-                    border.SetStroke(Thickness, TemptBordercolor);
+                    border.SetStroke(thickness, borderColor);
                     Control?.SetBackground(border);
                 }
                 catch (Exception e)

@@ -3,14 +3,14 @@ using Android.Views;
 using BRINENOR.App.Controls;
 using BRINENOR.App.Droid.CustomRenderer;
 using Xamarin.Forms.Platform.Android;
-using ARelativeLayout = Xamarin.Forms.RelativeLayout;
+using FormsRelativeLayout = Xamarin.Forms.RelativeLayout;
 using AView = Android.Views.View;
 using AGesture = Android.Views.GestureDetector;
 
 [assembly: Xamarin.Forms.ExportRenderer(typeof(DragAndDropLayout), typeof(DragAndDropLayoutRenderer))]
 namespace BRINENOR.App.Droid.CustomRenderer
 {
-    public class DragAndDropLayoutRenderer : VisualElementRenderer<ARelativeLayout>
+    public class DragAndDropLayoutRenderer : VisualElementRenderer<FormsRelativeLayout>
     {
         private LongPressGestureListener longPressGestureListener;
         private AGesture gestureDetector;
@@ -36,7 +36,7 @@ namespace BRINENOR.App.Droid.CustomRenderer
             return base.DispatchTouchEvent(e);
         }
 
-        protected override void OnElementChanged(Xamarin.Forms.Platform.Android.ElementChangedEventArgs<ARelativeLayout> e)
+        protected override void OnElementChanged(Xamarin.Forms.Platform.Android.ElementChangedEventArgs<FormsRelativeLayout> e)
         {
             base.OnElementChanged(e);
             if (e.NewElement != null)

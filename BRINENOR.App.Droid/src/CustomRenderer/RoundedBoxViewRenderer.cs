@@ -36,7 +36,7 @@ namespace BRINENOR.App.Droid.CustomRenderer
         {
             // Only attach this renderer to a RoundedBoxView; any other element makes this null and
             // Draw throws.
-            var roudedBoxView = Element as RoundedBoxView;
+            var roundedBoxView = Element as RoundedBoxView;
 
             // Create a Rect that is sized as our control
             var rect = new Rect();
@@ -44,7 +44,7 @@ namespace BRINENOR.App.Droid.CustomRenderer
 
             // Scales the radius from Forms units to pixels by the native-to-element width ratio,
             // e.g. 300 px / 100 units * radius 10 gives 30 px.
-            var nativeCornerRadius = (float)(rect.Width() / roudedBoxView.Width * roudedBoxView.CornerRadius.Radius);
+            var nativeCornerRadius = (float)(rect.Width() / roundedBoxView.Width * roundedBoxView.CornerRadius.Radius);
           
             using (Paint backgroundPaint = new Paint())
             {
@@ -52,14 +52,14 @@ namespace BRINENOR.App.Droid.CustomRenderer
                 backgroundPaint.AntiAlias = true;
                 using (Paint borderPaint = new Paint())
                 {
-                    borderPaint.Color = roudedBoxView.BorderColor.ToAndroid();
+                    borderPaint.Color = roundedBoxView.BorderColor.ToAndroid();
                     borderPaint.AntiAlias = true;
-                    borderPaint.StrokeWidth = ConvertDpToPixel((float)roudedBoxView.BorderWidth);
+                    borderPaint.StrokeWidth = ConvertDpToPixel((float)roundedBoxView.BorderWidth);
                     borderPaint.SetStyle(Paint.Style.Stroke);
                     RectF rectf = new RectF(rect);
                     // A uniform or default radius rounds all four corners; any other value rounds
                     // only the flagged corners.
-                    if(roudedBoxView.CornerRadius.IsUniform || roudedBoxView.CornerRadius.IsDefault)
+                    if(roundedBoxView.CornerRadius.IsUniform || roundedBoxView.CornerRadius.IsDefault)
                     {
                         // Fill goes first so the border is drawn on top of it; the stroke is
                         // centred on the outline, so half its width falls outside the rect.
@@ -68,7 +68,7 @@ namespace BRINENOR.App.Droid.CustomRenderer
                     }                    
                     else
                     {
-                        var path = ComposeRoundedRectPath(rectf, nativeCornerRadius, roudedBoxView.CornerRadius.Corners);
+                        var path = ComposeRoundedRectPath(rectf, nativeCornerRadius, roundedBoxView.CornerRadius.Corners);
                         canvas.DrawPath(path, backgroundPaint);
                         canvas.DrawPath(path, borderPaint);
                     }

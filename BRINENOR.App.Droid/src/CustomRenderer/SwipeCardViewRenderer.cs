@@ -3,12 +3,12 @@ using Android.Views;
 using BRINENOR.App.Controls;
 using BRINENOR.App.Droid.CustomRenderer;
 using Xamarin.Forms.Platform.Android;
-using AContentView = Xamarin.Forms.ContentView;
+using FormsContentView = Xamarin.Forms.ContentView;
 
 [assembly: Xamarin.Forms.ExportRenderer(typeof(SwipeCardView), typeof(SwipeCardViewRenderer))]
 namespace BRINENOR.App.Droid.CustomRenderer
 {
-    public class SwipeCardViewRenderer : VisualElementRenderer<AContentView>
+    public class SwipeCardViewRenderer : VisualElementRenderer<FormsContentView>
     {
         private readonly GestureManager gestureManager;
         public SwipeCardViewRenderer(Context context) : base(context)

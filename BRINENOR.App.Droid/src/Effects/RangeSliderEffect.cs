@@ -32,17 +32,17 @@ namespace BRINENOR.App.Droid.Effects
                     {
                         // ThumbSize is in device-independent units. For example, 20 at density 2.0
                         // gives 40 pixels, and the cast drops any fraction.
-                        var density = (int)(effect.ThumbSize * Control.Context.Resources.DisplayMetrics.Density);
+                        var thumbSize = (int)(effect.ThumbSize * Control.Context.Resources.DisplayMetrics.Density);
                         Bitmap decoded = BitmapFactory.DecodeResource(Control.Resources, Resource.Drawable.ic_brightness_1_white_24dp);
-                        Bitmap b = Bitmap.CreateScaledBitmap(decoded, density, density, true);
+                        Bitmap thumb = Bitmap.CreateScaledBitmap(decoded, thumbSize, thumbSize, true);
                         // The scaled copy is used from here on, so the decoded one is released.
-                        if (b != decoded)
+                        if (thumb != decoded)
                             decoded.Recycle();
-                        rangeSlider.ThumbImage = b;
+                        rangeSlider.ThumbImage = thumb;
                         // The same bitmap serves all three states, so the thumb looks unchanged
                         // when pressed or disabled.
-                        rangeSlider.ThumbPressedImage = b;
-                        rangeSlider.ThumbDisabledImage = b;
+                        rangeSlider.ThumbPressedImage = thumb;
+                        rangeSlider.ThumbDisabledImage = thumb;
                     }
                 }
             }

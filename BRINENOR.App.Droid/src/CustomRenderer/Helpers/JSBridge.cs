@@ -30,11 +30,11 @@ namespace BRINENOR.App.Droid.CustomRenderer.Helpers
         {
             // Does nothing once the renderer has been collected or the element is not a
             // CustomWebView.
-            if (webViewRenderer != null && webViewRenderer.TryGetTarget(out var hybridWebViewRenderer))
+            if (webViewRenderer != null && webViewRenderer.TryGetTarget(out var customWebViewRenderer))
             {
-                if (hybridWebViewRenderer.Element is CustomWebView hybridWebView)
+                if (customWebViewRenderer.Element is CustomWebView customWebView)
                 {
-                    hybridWebView.InvokeAction(data);
+                    customWebView.InvokeAction(data);
                 }
             }
         }
