@@ -76,8 +76,7 @@ namespace BRINENOR.App.Droid
             CarouselViewRenderer.Init();
 
             //This sets the info of the current app
-            Android.Content.Context context = null;
-            context = ApplicationContext;
+            Android.Content.Context context = ApplicationContext;
             // Flag 0 requests only the basic package info, which includes the version code and
             // version name.
             Android.Content.PM.PackageInfo version = context.PackageManager.GetPackageInfo(context.PackageName, 0);

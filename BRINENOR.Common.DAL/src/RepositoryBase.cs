@@ -35,12 +35,7 @@ namespace BRINENOR.Common.DAL
 
         protected async Task<string> HttpGetRequest(string url, AccessToken accessToken)
         {
-            DateTime startTime = DateTime.Now;
-
-            string result = await HttpGetRequestString(url, accessToken);
-
-            TimeSpan timeUsed = DateTime.Now - startTime;
-            return result;
+            return await HttpGetRequestString(url, accessToken);
         }
 
         protected async Task<string> HttpGetRequestString(string url, AccessToken accessToken)
@@ -56,11 +51,7 @@ namespace BRINENOR.Common.DAL
             if (accessToken == null)
                 throw new ArgumentNullException(nameof(accessToken));
 
-            DateTime startTime = DateTime.Now;
-
             string data = await HttpGetRequestString(url, accessToken);
-
-            TimeSpan timeUsed = DateTime.Now - startTime;
 
             if (string.IsNullOrEmpty(data))
                 throw new Exception("Data from server missing");
@@ -178,10 +169,7 @@ namespace BRINENOR.Common.DAL
 
         protected async Task<string> HttpGetRequestStringWithoutToken(string url)
         {
-            DateTime startTime = DateTime.Now;
-            string result = await InternalHttpGetRequestString(url);
-            TimeSpan timeUsed = DateTime.Now - startTime;
-            return result;
+            return await InternalHttpGetRequestString(url);
         }
 
         /// <summary>
@@ -253,11 +241,7 @@ namespace BRINENOR.Common.DAL
 
         protected async Task<T> HttpGetRequestWithoutToken<T>(string url)
         {
-            DateTime startTime = DateTime.Now;
-
             string data = await HttpGetRequestStringWithoutToken(url);
-
-            TimeSpan timeUsed = DateTime.Now - startTime;
 
             if (string.IsNullOrEmpty(data))
                 throw new Exception("Data from server missing");

@@ -61,8 +61,8 @@ namespace BRINENOR.App.Droid.Controls
             var width = (float)MeasureSpec.GetSize(widthMeasureSpec);
             var height = (float)MeasureSpec.GetSize(heightMeasureSpec);
 
-            float tempRatioHeight = ((float)_videoHeight / (float)height);
-            float tempRatioWidth = ((float)_videoWidth / (float)width);
+            float tempRatioHeight = _videoHeight / height;
+            float tempRatioWidth = _videoWidth / width;
 
             int tempHeight;
             int tempWidth;
@@ -72,13 +72,13 @@ namespace BRINENOR.App.Droid.Controls
             // height ratio of 0.56, so the result is 1080x608 (607.5 rounded up).
             if (tempRatioHeight > tempRatioWidth)
             {
-                tempHeight = (int)Math.Ceiling((float)_videoHeight / (float)tempRatioHeight);
-                tempWidth = (int)Math.Ceiling((float)_videoWidth / (float)tempRatioHeight);
+                tempHeight = (int)Math.Ceiling(_videoHeight / tempRatioHeight);
+                tempWidth = (int)Math.Ceiling(_videoWidth / tempRatioHeight);
             }
             else
             {
-                tempHeight = (int)Math.Ceiling((float)_videoHeight / (float)tempRatioWidth);
-                tempWidth = (int)Math.Ceiling((float)_videoWidth / (float)tempRatioWidth);
+                tempHeight = (int)Math.Ceiling(_videoHeight / tempRatioWidth);
+                tempWidth = (int)Math.Ceiling(_videoWidth / tempRatioWidth);
             }
 
             SetMeasuredDimension(tempWidth, tempHeight);

@@ -157,8 +157,7 @@ namespace BRINENOR.App.Droid.CustomRenderer
             uncheckedImage?.Dispose();
             checkedImage?.Dispose();
 
-            Controls.Checkbox element = Element;
-            IVisualElementController controller = element;
+            IVisualElementController controller = Element;
 
             // Tells the layout system the native size may have changed with the new image; skipped
             // when the element is already gone.

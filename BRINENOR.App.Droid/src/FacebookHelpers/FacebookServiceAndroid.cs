@@ -108,7 +108,7 @@ namespace BRINENOR.App.Droid.FacebookHelpers
 			// Java time is milliseconds since the Unix epoch. For example, 86400000 gives
 			// 1970-01-02 00:00 UTC with a zero offset.
 			return !longTimeMillis.HasValue ? DateTimeOffset.MinValue
-				: (DateTimeOffset)epochStart.AddMilliseconds((double)longTimeMillis);
+				: epochStart.AddMilliseconds((double)longTimeMillis);
 		}
 	}
 }

@@ -65,7 +65,7 @@ namespace BRINENOR.Common.Models.Tools
 
             // char.IsDigit accepts any Unicode decimal digit, not only '0' to '9', so a full-width
             // or Arabic-Indic digit string passes.
-            return activationCode.Cast<char>().Any(c => !char.IsDigit(c)) ? ActivationCodeValidationResult.NotNumeric : ActivationCodeValidationResult.Valid;
+            return activationCode.Any(c => !char.IsDigit(c)) ? ActivationCodeValidationResult.NotNumeric : ActivationCodeValidationResult.Valid;
         }
 
         /// <summary>
@@ -96,16 +96,16 @@ namespace BRINENOR.Common.Models.Tools
                     // tested here.
                     if (char.IsUpper(c))
                     {
-                        noOfUpperCases = IncreaseCount(noOfUpperCases, ref noOfGroups); ;
+                        noOfUpperCases = IncreaseCount(noOfUpperCases, ref noOfGroups);
                     }
                     else
                     {
-                        noOfLowerCases = IncreaseCount(noOfLowerCases, ref noOfGroups); ;
+                        noOfLowerCases = IncreaseCount(noOfLowerCases, ref noOfGroups);
                     }
                 }
                 else
                 {
-                    noOfSpecial = IncreaseCount(noOfSpecial, ref noOfGroups); ;
+                    noOfSpecial = IncreaseCount(noOfSpecial, ref noOfGroups);
                 }
 
                 // Returns as soon as a second group appears, so "aaaaaa1" is Valid once the '1' is
