@@ -5,6 +5,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Content.PM;
 using BRINENOR.App.Droid.FacebookHelpers;
+using BRINENOR.App.Droid.PushNotification;
 using Plugin.InAppBilling;
 using BRINENOR.App.Droid.CustomRenderer;
 using BRINENOR.App.Droid.Util;
@@ -113,14 +114,14 @@ namespace BRINENOR.App.Droid
 
             // A missing NextPage extra reads as 0, and a missing Id or PageParameter extra reads
             // as null.
-            return new PushMessageContent(notificationType.Value, Intent.GetStringExtra("Id"), (NextPage)Intent.GetIntExtra("NextPage", 0), Intent.GetStringExtra("PageParameter"));
+            return new PushMessageContent(notificationType.Value, Intent.GetStringExtra(IntentExtraName.Id), (NextPage)Intent.GetIntExtra(IntentExtraName.NextPage, 0), Intent.GetStringExtra(IntentExtraName.PageParameter));
         }
 
         private BRINENOR.Common.Models.Notification? GetNotificationTypeFromIntentExtra()
         {
             // int.MinValue marks a missing extra, so a notification type stored as 0 still counts
             // as present.
-            int notificationTypeAsInt = Intent.GetIntExtra("NotificationType", int.MinValue);
+            int notificationTypeAsInt = Intent.GetIntExtra(IntentExtraName.NotificationType, int.MinValue);
             if (notificationTypeAsInt == int.MinValue)
             {
                 return null;

@@ -22,9 +22,8 @@ namespace BRINENOR.Common.DAL
             if (string.IsNullOrEmpty(response))
                 throw new ArgumentNullException(nameof(response));
             Message = response;
-            // 306 marks a failure that did not come from an HTTP response; the enum name does not
-            // exist in the portable library.
-            StatusCode = ((HttpStatusCode)306); //HttpStatusCode.Unused does not exsist in the portable version..
+            // Unused (306) marks a failure that did not come from an HTTP response.
+            StatusCode = HttpStatusCode.Unused;
         }
 
         public override string Message { get; }

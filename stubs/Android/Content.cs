@@ -23,6 +23,7 @@ namespace Android.OS
     {
         Kitkat = 19,
         Lollipop = 21,
+        LollipopMr1 = 22,
         P = 28,
     }
 

@@ -59,7 +59,7 @@ namespace BRINENOR.App.Droid.CustomRenderer
                     // theme's highlight colour replaces it.
                     var borderColor = new Color(0, 0, 0, 31);
 
-                    if ((int)Build.VERSION.SdkInt >= 21)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                     {
                         int[] attributes = { Android.Resource.Attribute.ColorControlHighlight };
                         var a = Context.Theme.ObtainStyledAttributes(attributes);
@@ -217,7 +217,7 @@ namespace BRINENOR.App.Droid.CustomRenderer
 
         Drawable CreateBackgroundDrawable(Color normalColor, Color pressedColor)
         {
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 // On API 21 and later the press feedback is a ripple clipped to an oval mask; the
                 // mask colour only defines the shape.

@@ -39,7 +39,7 @@ namespace BRINENOR.App.Droid.CustomRenderer
                 // case.
                 Control.TransformationMethod = null;
 
-                if ((int)Build.VERSION.SdkInt >= 22)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.LollipopMr1)
                 {
                     // Removing the state list animator drops the default press elevation and
                     // shadow. This is only done from API 22 on.
@@ -103,7 +103,7 @@ namespace BRINENOR.App.Droid.CustomRenderer
 
         private Drawable CreateBackgroundDrawable(AColor color, float borderRadius)
         {
-            if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.Lollipop)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 // The same shape is passed as content and as mask, which clips the ripple to the
                 // rounded corners. The ripple color is the fill shifted by 0.4.

@@ -32,7 +32,7 @@ namespace BRINENOR.App.Droid.CustomRenderer
             // Clipping with a path is not supported by hardware acceleration on old
             // Android versions, therefore the layer type is changed to software.
 
-            if ((e.OldElement == null) && ((int)Android.OS.Build.VERSION.SdkInt < 21))
+            if ((e.OldElement == null) && (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop))
             {
                 SetLayerType(Android.Views.LayerType.Software, null);
             }
